@@ -94,7 +94,7 @@ public class Player1 : Character
     public Texture2D progressBarFull; //full progress bar
 	private int HeroDead;
 	// BONUS TIME BUDDY
-	private bool BonusH;
+	private static bool BonusH;
 	// Other State Dude !
 	private bool criok = false;
 	private bool gamestarton;
@@ -233,7 +233,7 @@ public class Player1 : Character
    		}
     
     
-    		if (numPlayers.Length == 2)
+    		if (numPlayers.Length == 2 && !gamestarton)
     		{
         	MainInfo.text = string.Empty;
 			gamestarton = true;

@@ -163,7 +163,7 @@ public class Player1Alone : Character {
 			GameObject[] goEnemy = GameObject.FindGameObjectsWithTag("skyrace");
 			// Buttons stay ignored, and the waiting text stays up, until exactly one "skyrace"
 			// object exists.
-			if(goEnemy.Length == 1 ) {
+			if(goEnemy.Length == 1 && !gamestarton) {
 				MainInfo.text = string.Empty;
 				gamestarton =true;
 			}
