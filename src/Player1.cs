@@ -169,6 +169,8 @@ public class Player1 : Character
 			
 	 public void OnGUI() //for the life
     {
+		// Only the owner's bar is drawn: the other copy's bar stays empty and would cover it.
+		if (!photonView.isMine) return;
         //draw the background:
         GUI.BeginGroup(new Rect(pos.x, pos.y, size.x, size.y));
         	GUI.Box(new Rect(0,0,size.x,size.y), progressBarEmpty);
@@ -194,10 +196,10 @@ public class Player1 : Character
 	public void Update()
 	{
 		// rein is a small state machine: 1 means a level was just loaded and the scene UI must be
-		// rebound, 3 means running. Moving to 3 right after ADB makes the rebind happen once per
-		// load.
+		// rebound, 3 means running. rein is shared, so the first player object to update runs ADB
+		// for every player object on this client; moving to 3 right after makes it once per load.
 		if (rein == 1) {
-			ADB();
+			foreach (GameObject p in GameObject.FindGameObjectsWithTag("skyrace")) p.GetComponent<Player1>().ADB();
 			Debug.Log("ADB CHARGE");
 			rein = 3;
 		}
@@ -243,7 +245,7 @@ public class Player1 : Character
 			
 			
 			// si le joueur deux quitte la partie, et que le joueur un.
-			if (numPlayers.Length == 1 && gamestarton)
+			if (numPlayers.Length == 1 && gamestarton && HeroDead != 2)
     		{
 			
 			 MainInfo.text = "GAME OVER";
@@ -435,10 +437,11 @@ public class Player1 : Character
 			
 			}
 		
-		// Nothing here resets skyrace, so this branch runs every frame after 66. It restarts
-		// YourFunction2 each frame until the first copy loads Home.
-		if (skyrace == 66)
+		// Nothing here resets skyrace, so HeroDead 2 keeps this branch from starting YourFunction2
+		// again every frame after 66.
+		if (skyrace == 66 && HeroDead != 2)
 			{
+		HeroDead = 2;
 	    Debug.Log("THE GAME IS OVER");
 		 MainInfo.text = "GAME OVER";
 		StartCoroutine(YourFunction2());
@@ -582,9 +585,9 @@ public class Player1 : Character
 		
   		
 
-		// Only the host spawns the first 2 enemies and 2 bonuses. Integer Random.Range leaves out
-		// the top value, so x is -3..11 and y is -1..5.
-		if (PhotonNetwork.isMasterClient)
+		// Only the host's own player object spawns the first 2 enemies and 2 bonuses. Integer
+		// Random.Range leaves out the top value, so x is -3..11 and y is -1..5.
+		if (PhotonNetwork.isMasterClient && photonView.isMine)
         {
         Highscore.text = "SCORE : "+score.ToString("000000");
 			for (int i = 0; i < 2; i++) {
@@ -1151,7 +1154,7 @@ StartCoroutine( MoveToGameScene());
 			 
 		}
 			 
-			 if (barDisplay > 1) {
+			 if (barDisplay > 1 && HeroDead == 0) {
 				 Debug.Log("JE SUIS MORT");
 				 
 				MainInfo.text = "GAME OVER";

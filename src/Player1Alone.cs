@@ -710,7 +710,7 @@ public class Player1Alone : Character {
 
 					}
 
-			if(barDisplay > 1) {
+			if(barDisplay > 1 && HeroDead == 0) {
 				Debug.Log ("JE SUIS MORT");
 				MainInfo.text = "GAME OVER";
 				HeroDead = 1;		

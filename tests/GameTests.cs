@@ -214,9 +214,9 @@ public class GameTests
 		Assert.Equal(("WAITING FOR OTHER PLAYER", 0, ""), (Text("MAINCMD"), Anim(host.hero), Sent(host.hero)));
 		Do("join");
 		Assert.Equal(("", 9, 40f), (Text("MAINCMD"), Anim(host.partner), host.partner.GetComponent<SpriteRenderer>().color.r));
-		Do("leave");
+		Do("leave", "step 3");
 		Assert.Equal(("GAME OVER", 20), (Text("MAINCMD"), Anim(host.hero)));
-		Assert.EndsWith("PlayerAnimState(66)", Sent(host.hero));
+		Assert.Single(Sent(host.hero).Split(' '), "PlayerAnimState(66)");
 		Do("wait 10");
 		Assert.Equal(("Home", null, false), (Application.loadedLevelName, PhotonNetwork.room, PhotonNetwork.connected));
 		Assert.True(Gone(host.hero));
@@ -240,7 +240,12 @@ public class GameTests
 			Do("rpc PlayerAnimState " + state, "step");
 			Assert.Equal((anim, vx, vy), (Anim(host.partner), (int)host.partner.rigidbody2D.velocity.x, (int)host.partner.rigidbody2D.velocity.y));
 		}
-		Do("rpc PlayerAnimState 66");
+		var log = new System.IO.StringWriter();
+		var stdout = Console.Out;
+		Console.SetOut(log);
+		Do("rpc PlayerAnimState 66", "step 3");
+		Console.SetOut(stdout);
+		Assert.Single(log.ToString().Split(Environment.NewLine), "THE GAME IS OVER");
 		Assert.Equal("GAME OVER", Text("MAINCMD"));
 		Do("wait 5");
 		Assert.Equal("Home", Application.loadedLevelName);
@@ -291,9 +296,9 @@ public class GameTests
 		var enemy = Tagged("Enemy")[0];
 		for (int i = 0; i < 101; i++) Engine.Frame(() => Engine.Collide(host.partner, enemy));
 		Assert.Equal(("", 9), (Text("MAINCMD"), Anim(host.partner)));
-		Do("contact Enemy 101");
+		Do("contact Enemy 110");
 		Assert.Equal(("GAME OVER", 20), (Text("MAINCMD"), Anim(host.hero)));
-		Assert.Contains("PlayerAnimState(20)", Sent(host.hero));
+		Assert.Single(Sent(host.hero).Split(' '), "PlayerAnimState(20)");
 		Do("wait 10");
 		Assert.Equal(("Home", null), (Application.loadedLevelName, PhotonNetwork.room));
 		Assert.True(Gone(host.hero));
@@ -310,7 +315,9 @@ public class GameTests
 		Assert.Single(Tagged("DoorEffect"));
 		Do("touch DoorEx");
 		Assert.Equal("Level2", Application.loadedLevelName);
-		Do("step", "send Deploy 0");
+		Do("step");
+		Assert.Same(GameObject.Find("MAINCMD").guiText, host.partner.GetComponent<Player1>().MainInfo);
+		Do("send Deploy 0");
 		Assert.Equal((4, 4), (Tagged("Enemy").Length, Tagged("Bomb").Length));
 		Do("send PlayerDoor1 0");
 		Assert.Equal(("Credits", null, false), (Application.loadedLevelName, PhotonNetwork.room, PhotonNetwork.connected));
