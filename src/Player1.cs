@@ -28,10 +28,10 @@ public class Player1 : Character
 
 	public GameObject Her;
     private SpriteRenderer spriteRenderer;
-	private int skyrace;
+	private int remoteAnimState;
 	private int bulletstate;
-	private int doorsky1;
-	private int doorsky2;
+	private int door1State;
+	private int door2State;
 	private int doorskyok1;
 	private int doorskyok2;
 	public string sortingLayerName; 
@@ -66,10 +66,10 @@ public class Player1 : Character
 	public float jumpForce = 50f;
 	public float maxJumpVelocity = 2f;
 	// Range bounce
-	private int bbsize = 56;
+	private int counterFontDivisor = 56;
 	private Animator animator;
 	// Range bounce
-	private int lastpsxd = 1;
+	private int facing = 1;
 	public static int scorebullet = 0;
 	public static int scorebomb = 0;
 	public static int score = 0;
@@ -94,9 +94,9 @@ public class Player1 : Character
     public Texture2D progressBarFull; //full progress bar
 	private int HeroDead;
 	// BONUS TIME BUDDY
-	private static bool BonusH;
+	private static bool heartSpawned;
 	// Other State Dude !
-	private bool criok = false;
+	private bool hurtSoundCooldown = false;
 	private bool gamestarton;
 	// Shoot TIME Buddy
 	public GameObject throwProjectile;
@@ -196,10 +196,11 @@ public class Player1 : Character
 	public void Update()
 	{
 		// rein is a small state machine: 1 means a level was just loaded and the scene UI must be
-		// rebound, 3 means running. rein is shared, so the first player object to update runs ADB
-		// for every player object on this client; moving to 3 right after makes it once per load.
+		// rebound, 3 means running. rein is shared, so the first player object to update runs
+		// SetUpLevel for every player object on this client; moving to 3 right after makes it once
+		// per load.
 		if (rein == 1) {
-			foreach (GameObject p in GameObject.FindGameObjectsWithTag("skyrace")) p.GetComponent<Player1>().ADB();
+			foreach (GameObject p in GameObject.FindGameObjectsWithTag("skyrace")) p.GetComponent<Player1>().SetUpLevel();
 			Debug.Log("ADB CHARGE");
 			rein = 3;
 		}
@@ -208,9 +209,9 @@ public class Player1 : Character
 			
 			if (PhotonNetwork.isMasterClient) {
 				
-				// Only the host reacts to doorsky1 == 1; PlayerDoor1 also checks countlevel so the
+				// Only the host reacts to door1State == 1; PlayerDoor1 also checks countlevel so the
 				// scene change is started once per level even if the RPC arrives again.
-				if (doorsky1 == 1) {
+				if (door1State == 1) {
 					photonView.RPC("PlayerDoor1", PhotonTargets.All, 0);
 				}
 			}
@@ -218,7 +219,7 @@ public class Player1 : Character
 		
 		
 		 // Input and UI only run on the owning client. Other clients drive this character from
-		 // skyrace, which the owner sets through the PlayerAnimState RPC.
+		 // remoteAnimState, which the owner sets through the PlayerAnimState RPC.
 		 photonView = GetComponent<PhotonView>();
 		 if (photonView.isMine)
 		 {
@@ -227,15 +228,15 @@ public class Player1 : Character
 			
 			// Player count comes from objects tagged "skyrace". One player before the match starts
 			// means waiting; one player after gamestarton was set means the partner left.
-			GameObject[] numPlayers = GameObject.FindGameObjectsWithTag("skyrace");
-    		if (numPlayers.Length == 1 && !gamestarton)
+			GameObject[] players = GameObject.FindGameObjectsWithTag("skyrace");
+    		if (players.Length == 1 && !gamestarton)
     		{
         	 MainInfo.text = "WAITING FOR OTHER PLAYER";
 
    		}
     
     
-    		if (numPlayers.Length == 2 && !gamestarton)
+    		if (players.Length == 2 && !gamestarton)
     		{
         	MainInfo.text = string.Empty;
 			gamestarton = true;
@@ -245,12 +246,12 @@ public class Player1 : Character
 			
 			
 			// si le joueur deux quitte la partie, et que le joueur un.
-			if (numPlayers.Length == 1 && gamestarton && HeroDead != 2)
+			if (players.Length == 1 && gamestarton && HeroDead != 2)
     		{
 			
 			 MainInfo.text = "GAME OVER";
 			
-		StartCoroutine(YourFunction());
+		StartCoroutine(ReturnHomeAfterGameOver());
 		// HeroDead 2 means the death was handled. It blocks all movement and fire buttons below
 		// and stops the hurt sound.
 		HeroDead = 2;
@@ -274,7 +275,7 @@ public class Player1 : Character
 				
 				animator.SetInteger("P1AnimState",20); // DEAD ANIM
 				photonView.RPC("PlayerAnimState", PhotonTargets.All, 20);
-				StartCoroutine(YourFunction());
+				StartCoroutine(ReturnHomeAfterGameOver());
 				HeroDead = 2;
 			}
 			
@@ -291,9 +292,9 @@ public class Player1 : Character
 					photonView.RPC("PlayerAnimState", PhotonTargets.All, 1);
 				rigidbody2D.velocity = -(Vector2.right) * moveSpeed;
 				moveLeft = true;
-				// lastpsxd is the facing used for bullets: 1 fires right, 2 fires left. Up and
+				// facing is the direction used for bullets: 1 fires right, 2 fires left. Up and
 				// down set 3, and with 3 the bullet button spends nothing and fires nothing.
-				lastpsxd = 2;
+				facing = 2;
 				
 				}
 				
@@ -310,7 +311,7 @@ public class Player1 : Character
 					photonView.RPC("PlayerAnimState", PhotonTargets.All, 2);
 				rigidbody2D.velocity = Vector2.right  * moveSpeed;
 				moveRight = true;
-				lastpsxd = 1;
+				facing = 1;
 				
 				}
 			
@@ -318,7 +319,7 @@ public class Player1 : Character
 					animator.SetInteger("P1AnimState",3);
 					photonView.RPC("PlayerAnimState", PhotonTargets.All, 3);
 					moveUp = true;
-					lastpsxd = 3;
+					facing = 3;
 				
 				}
 			
@@ -328,7 +329,7 @@ public class Player1 : Character
 					photonView.RPC("PlayerAnimState", PhotonTargets.All, 4);
 					
 				moveDown = true;
-				lastpsxd = 3;
+				facing = 3;
 				
 				}
 				
@@ -390,7 +391,7 @@ public class Player1 : Character
 			
 		// Mobile Online Please !
 		//Direction
-		if (skyrace == 1)
+		if (remoteAnimState == 1)
 		{
 		
 		animator.SetInteger("P1AnimState",5);
@@ -398,7 +399,7 @@ public class Player1 : Character
 		moveLeftSec = true;
 		}
 		
-		if (skyrace == 2)
+		if (remoteAnimState == 2)
 		{
 		
 		animator.SetInteger("P1AnimState",5);
@@ -407,20 +408,20 @@ public class Player1 : Character
 		}
 		
 		
-		if (skyrace == 3)
+		if (remoteAnimState == 3)
 		{
 		
 		animator.SetInteger("P1AnimState",7);
 		moveUpSec = true;
 		}
 		
-		if (skyrace == 4)
+		if (remoteAnimState == 4)
 		{
 		animator.SetInteger("P1AnimState",8);
 		moveDownSec = true;
 		}
 		// Stop Dude !
-		if (skyrace == 0)
+		if (remoteAnimState == 0)
 		{
 		animator.SetInteger("P1AnimState",9);
 		
@@ -430,21 +431,21 @@ public class Player1 : Character
 		}
 			
 		// Dead Dude !
-		if (skyrace == 20)
+		if (remoteAnimState == 20)
 			{
 			animator.SetInteger("P1AnimState",30);
 					rigidbody2D.velocity = Vector2.zero;
 			
 			}
 		
-		// Nothing here resets skyrace, so HeroDead 2 keeps this branch from starting YourFunction2
-		// again every frame after 66.
-		if (skyrace == 66 && HeroDead != 2)
+		// Nothing here resets remoteAnimState, so HeroDead 2 keeps this branch from starting
+		// ReturnHomeAfterPartnerGameOver again every frame after 66.
+		if (remoteAnimState == 66 && HeroDead != 2)
 			{
 		HeroDead = 2;
 	    Debug.Log("THE GAME IS OVER");
 		 MainInfo.text = "GAME OVER";
-		StartCoroutine(YourFunction2());
+		StartCoroutine(ReturnHomeAfterPartnerGameOver());
 			
 			}	
    		}		
@@ -453,9 +454,9 @@ public class Player1 : Character
 	
 	
 	[RPC]
-    private void PlayerAnimState(int location)
+    private void PlayerAnimState(int state)
     {
-     skyrace = location;
+     remoteAnimState = state;
     }
 	
 	
@@ -464,7 +465,7 @@ public class Player1 : Character
 	/// left and the link closed. After that the scene UI is destroyed and rein is set back to 0
 	/// before Home loads.
 	/// </summary>
-	IEnumerator YourFunction()
+	IEnumerator ReturnHomeAfterGameOver()
 	{
    	 yield return new WaitForSeconds(10);
 			PhotonNetwork.Destroy(gameObject);
@@ -476,7 +477,7 @@ public class Player1 : Character
 	}
 
 	
-	IEnumerator YourFunction2()
+	IEnumerator ReturnHomeAfterPartnerGameOver()
 	{
    	 yield return new WaitForSeconds(5);
 			PhotonNetwork.Destroy(gameObject);
@@ -495,20 +496,20 @@ public class Player1 : Character
 	
 	
 	/// <summary>
-	/// ADB runs once after each level load, set off by reinit. It moves the player to the origin,
-	/// rebinds every UI element by its scene object name, and resets the level state. Any UI object
-	/// it looks for that is missing makes the lookup fail.
+	/// SetUpLevel runs once after each level load, set off by reinit. It moves the player to the
+	/// origin, rebinds every UI element by its scene object name, and resets the level state. Any UI
+	/// object it looks for that is missing makes the lookup fail.
 	/// </summary>
-	private void ADB()
+	private void SetUpLevel()
 	{
 	Debug.Log("EN COURS");
 	
 		// GET MAIN SCREEN
   
-	Vector3 anotherthings = transform.position;// get info pos
-	anotherthings.y = 0;
-	anotherthings.x = 0;
-	transform.position = anotherthings;
+	Vector3 origin = transform.position;// get info pos
+	origin.y = 0;
+	origin.x = 0;
+	transform.position = origin;
 	
 	LevelNBR = GameObject.Find("LEVELNUMBER").guiText;
 	BombNumber = GameObject.Find("BombNumber").guiText;
@@ -533,11 +534,11 @@ public class Player1 : Character
 
 		
 		 
-		 // Counter text scales with screen width. With a width of 1120 and bbsize 56 the font size
-		 // is 20.
-		 BombNumber.fontSize = Screen.width/bbsize;
+		 // Counter text scales with screen width. With a width of 1120 and counterFontDivisor 56 the
+		 // font size is 20.
+		 BombNumber.fontSize = Screen.width/counterFontDivisor;
 		BombNumber.text = scorebomb.ToString("00");
-		BulletNumber.fontSize = Screen.width/bbsize;
+		BulletNumber.fontSize = Screen.width/counterFontDivisor;
 		BulletNumber.text = scorebullet.ToString("00");
 		Highscore.text = "SCORE : "+score.ToString("000000");
 		 }
@@ -617,7 +618,7 @@ public class Player1 : Character
 		
 		barDisplay = 0;
 		
-		BonusH = false;
+		heartSpawned = false;
 		MainInfo.text = "WAITING FOR OTHER PLAYER";
 		gamestarton = false;
 		HeroDead = 0;
@@ -691,8 +692,8 @@ public class Player1 : Character
 		
 		
 		
-		 GameObject[] numPlayers = GameObject.FindGameObjectsWithTag("Enemy");
-		    if (numPlayers.Length == 0 && !door)
+		 GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+		    if (enemies.Length == 0 && !door)
 		    {
 			  	if (PhotonNetwork.isMasterClient)
        			 {
@@ -711,11 +712,11 @@ public class Player1 : Character
 			
 			
 			// Spawn BonusHeart !
-			if (numPlayers.Length == 1 && !BonusH)
+			if (enemies.Length == 1 && !heartSpawned)
 		    {
 			  	if (PhotonNetwork.isMasterClient)
        			 {
-				BonusH = true;
+				heartSpawned = true;
 					poosey.x = Random.Range(-3,12);
 		poosey.y = Random.Range(-1,6);
 				clone = PhotonNetwork.Instantiate(BonusHeart.name, poosey, Quaternion.identity, 0);
@@ -764,7 +765,7 @@ public class Player1 : Character
 				if (scorebomb > 0) {
 				scorebomb--;
 				 BombNumber.text = scorebomb.ToString("00");
-				 BombNumber.fontSize = Screen.width/bbsize;
+				 BombNumber.fontSize = Screen.width/counterFontDivisor;
 				clonebomb = PhotonNetwork.Instantiate(BombObject.name, transform.position, Quaternion.identity, 0);
 				
 				
@@ -782,7 +783,7 @@ public class Player1 : Character
 			
              if (scorebullet > 0) {
 			 
-			if (lastpsxd == 1) {				
+			if (facing == 1) {				
 				scorebullet--;
 				BulletNumber.text = scorebullet.ToString("00");
 				newProjectile = (GameObject) Instantiate(throwProjectile, new Vector2( transform.position.x+1, transform.position.y), Quaternion.identity) as GameObject;
@@ -793,7 +794,7 @@ public class Player1 : Character
 				newProjectile.rigidbody2D.AddForce(transform.right * 400);
 		        photonView.RPC("BulletAnimState", PhotonTargets.All, 1);
 			}
-			if (lastpsxd == 2) {				
+			if (facing == 2) {				
 				scorebullet--;
 				BulletNumber.text = scorebullet.ToString("00");
 				newProjectile = (GameObject) Instantiate(throwProjectile, new Vector2( transform.position.x+-1, transform.position.y), Quaternion.identity) as GameObject;
@@ -862,9 +863,9 @@ public class Player1 : Character
 	}
 	
 	[RPC]
-    private void BulletAnimState(int location)
+    private void BulletAnimState(int state)
     {
-     bulletstate = location;
+     bulletstate = state;
 			
     }
 		
@@ -991,9 +992,9 @@ public class Player1 : Character
 				// of 5 out of 0..5 (1 in 6) a bullet pickup, otherwise an enemy. This keeps the
 				// enemy count from reaching zero by itself.
 				if (door == false) {
-					var foo = Random.Range(0,6);
+					var roll = Random.Range(0,6);
 
-					if(foo == 5)
+					if(roll == 5)
 			{
 				 poosey.x = Random.Range(-3,12);
 		         poosey.y = Random.Range(-1,6);
@@ -1012,7 +1013,7 @@ public class Player1 : Character
 				 if (photonView.isMine)
 		 {
 			scorebullet++;
-				 BulletNumber.fontSize = Screen.width/bbsize;
+				 BulletNumber.fontSize = Screen.width/counterFontDivisor;
 		BulletNumber.text = scorebullet.ToString("00");
 			score = score + 100;
 		 	Highscore.text = "SCORE : "+score.ToString("000000");
@@ -1037,9 +1038,9 @@ public class Player1 : Character
 				// Ok Mob Infinis RUU !
 				
 				if (door == false) {
-					var foo = Random.Range(0,6);
+					var roll = Random.Range(0,6);
 
-					if(foo == 5)
+					if(roll == 5)
 			{
 				 poosey.x = Random.Range(-3,12);
 		         poosey.y = Random.Range(-1,6);
@@ -1062,7 +1063,7 @@ public class Player1 : Character
 				 if (photonView.isMine)
 		 {
 			scorebomb++;
-				 BombNumber.fontSize = Screen.width/bbsize;
+				 BombNumber.fontSize = Screen.width/counterFontDivisor;
 			BombNumber.text = scorebomb.ToString("00");
 			score = score + 10;
 		 	Highscore.text = "SCORE : "+score.ToString("000000");
@@ -1083,11 +1084,11 @@ public class Player1 : Character
     private void PlayerDoor1(int location)
     {
 		
-     // countlevel goes from 1 to 2 so the host loads the next scene once; ADB sets it back to 1.
+     // countlevel goes from 1 to 2 so the host loads the next scene once; SetUpLevel sets it back to 1.
      if (PhotonNetwork.isMasterClient && countlevel == 1)
         {
 		countlevel = 2;
-			doorsky1 = 666;
+			door1State = 666;
 StartCoroutine( MoveToGameScene());
 		}
 		
@@ -1099,7 +1100,7 @@ StartCoroutine( MoveToGameScene());
 	[RPC]
     private void PlayerDoor2(int location)
     {
-     doorsky2 = location;
+     door2State = location;
 	}
 			
 	
@@ -1148,9 +1149,9 @@ StartCoroutine( MoveToGameScene());
 			 barDisplay += 0.01f;
 			 
 			 
-			 if (criok == false) {
+			 if (hurtSoundCooldown == false) {
 				
-			  	StartCoroutine(YourHurtSound());
+			  	StartCoroutine(PlayHurtSound());
 			 
 		}
 			 
@@ -1167,15 +1168,15 @@ StartCoroutine( MoveToGameScene());
 		  
  }
  
- IEnumerator YourHurtSound()
+ IEnumerator PlayHurtSound()
     {
 		if (HeroDead != 2)				{
 		audio.PlayOneShot(HurtSound, 1.0f);
 		}
-		// criok limits the hurt sound to one play per second while contact goes on.
-		criok = true;
+		// hurtSoundCooldown limits the hurt sound to one play per second while contact goes on.
+		hurtSoundCooldown = true;
     yield return new WaitForSeconds(1);
-		criok = false;
+		hurtSoundCooldown = false;
 	}
 	
 	

@@ -28,10 +28,10 @@ public class Player1Alone : Character {
 	public GameObject Her;
 
 	private SpriteRenderer spriteRenderer;
-	private int skyrace;
+	private int remoteAnimState;
 	private int bulletstate;
-	private int doorsky1;
-	private int doorsky2;
+	private int door1State;
+	private int door2State;
 	private int doorskyok1;
 	private int doorskyok2;
 	public int gosbar;
@@ -88,11 +88,11 @@ public class Player1Alone : Character {
 	public Texture2D progressBarEmpty;
 	public Texture2D progressBarFull;
 	private int HeroDead;
-	private bool BonusH;
-	private bool criok;
+	private bool heartSpawned;
+	private bool hurtSoundCooldown;
 	private bool gamestarton;
 
-	int bbsize = 56;
+	int counterFontDivisor = 56;
 	
 	Vector2 pos = new Vector2(20, 40);
 	Vector2 size = new Vector2(60, 20);
@@ -100,12 +100,12 @@ public class Player1Alone : Character {
 	public int projectileSpeed = 5;
 
 	public static int scorebomb = 0;
-	private int lastpsxd = 1;
+	private int facing = 1;
 	
 	void Start () {
 
 		DontDestroyOnLoad(this);
-		ADB();
+		SetUpLevel();
 		base.Start ();
 
 		animator = GetComponent<Animator>();
@@ -143,15 +143,15 @@ public class Player1Alone : Character {
 	}
 
 	/// <summary>
-	/// 1 means a level was just loaded and ADB must run, 3 means the level is live, 0 means the
-	/// hero was torn down. Update and FixedUpdate do nothing unless this is 3.
+	/// 1 means a level was just loaded and SetUpLevel must run, 3 means the level is live, 0 means
+	/// the hero was torn down. Update and FixedUpdate do nothing unless this is 3.
 	/// </summary>
-	public static int rein; // blocking ADB until level loaded
+	public static int rein; // blocking SetUpLevel until level loaded
 
 	void  Update (){
-		// ADB runs once here, and rein moves to 3 so it is not repeated on every frame.
+		// SetUpLevel runs once here, and rein moves to 3 so it is not repeated on every frame.
 		if (rein == 1) {
-						ADB ();
+						SetUpLevel ();
 						Debug.Log ("ADB CHARGE");
 						rein = 3;
 
@@ -160,10 +160,10 @@ public class Player1Alone : Character {
 		// Death handling and all touch input below sit inside this check, so they only run while
 		// rein is 3.
 		if(rein == 3){
-			GameObject[] goEnemy = GameObject.FindGameObjectsWithTag("skyrace");
+			GameObject[] players = GameObject.FindGameObjectsWithTag("skyrace");
 			// Buttons stay ignored, and the waiting text stays up, until exactly one "skyrace"
 			// object exists.
-			if(goEnemy.Length == 1 && !gamestarton) {
+			if(players.Length == 1 && !gamestarton) {
 				MainInfo.text = string.Empty;
 				gamestarton =true;
 			}
@@ -173,7 +173,7 @@ public class Player1Alone : Character {
 		// disables the movement and fire buttons.
 		if (HeroDead == 1){
 			animator.SetInteger("P1AnimState",20);
-			StartCoroutine(YourFunction());
+			StartCoroutine(ReturnHomeAfterGameOver());
 			HeroDead = 2;
 
 		}
@@ -184,24 +184,24 @@ public class Player1Alone : Character {
 				_transform.localScale = new Vector3(1,1,1); 
 				rigidbody2D.velocity = -Vector2.right * moveSpeed;
 				moveLeft = true;
-				lastpsxd = 2;
+				facing = 2;
 			}
 			if (Right.HitTest(Input.mousePosition, Camera.main) && HeroDead != 2 && gamestarton ) {
 				animator.SetInteger("P1AnimState",1);
 				_transform.localScale = new Vector3(-1,1,1);
 				rigidbody2D.velocity = Vector2.right * moveSpeed;
 				moveRight = true;
-				lastpsxd = 1;
+				facing = 1;
 			}
 			if (Up.HitTest(Input.mousePosition, Camera.main) && HeroDead != 2 && gamestarton ) {
 				animator.SetInteger("P1AnimState",3);
 				moveUp = true;
-				lastpsxd = 3;
+				facing = 3;
 			}
 			if (Down.HitTest(Input.mousePosition, Camera.main) && HeroDead != 2 && gamestarton ) {
 				animator.SetInteger("P1AnimState",4);
 				moveDown = true;
-				lastpsxd = 3;
+				facing = 3;
 			}
 			if(BombButton.HitTest(Input.mousePosition,Camera.main) && HeroDead != 2 && gamestarton ){
 				Debug.Log("Touching BOMB");
@@ -234,12 +234,12 @@ public class Player1Alone : Character {
 	}
 
 	[RPC]
-	void PlayerAnimState(int location)
+	void PlayerAnimState(int state)
 	{
-		this.skyrace = location;
+		this.remoteAnimState = state;
 	}
 
-	IEnumerator YourFunction(){
+	IEnumerator ReturnHomeAfterGameOver(){
 		yield return new WaitForSeconds(10);
 
 		Destroy(gameObject);
@@ -250,7 +250,7 @@ public class Player1Alone : Character {
 		
 	}
 
-	IEnumerator YourFunction2(){
+	IEnumerator ReturnHomeAfterPartnerGameOver(){
 		yield return new WaitForSeconds(5);
 		
 		Destroy(gameObject);
@@ -261,12 +261,12 @@ public class Player1Alone : Character {
 		
 	}
 
-	void ADB() {
+	void SetUpLevel() {
 		Debug.Log ("EN COURS");
-		Vector3 packboxpos3 = transform.position;
-		packboxpos3.y = 0; 
-		packboxpos3.x = 0;
-		transform.position = packboxpos3;
+		Vector3 origin = transform.position;
+		origin.y = 0; 
+		origin.x = 0;
+		transform.position = origin;
 
 		// HUD objects are looked up by name each time, because the hero persists while the scene's
 		// objects are replaced. Each name must exist in every level scene.
@@ -283,14 +283,14 @@ public class Player1Alone : Character {
 		Close = GameObject.Find ("close").guiTexture;
 		MainInfo = GameObject.Find ("MAINCMD").guiText;
 
-		spawnPos = _transform.position; // fixed due to ADB
+		spawnPos = _transform.position; // fixed due to SetUpLevel
 
 
-		BombNumber.fontSize = Screen.width/bbsize;
+		BombNumber.fontSize = Screen.width/counterFontDivisor;
 		// "00" pads to two digits, so 5 shows "05" and 123 stays "123". "000000" turns 1234 into
 		// "001234".
 		BombNumber.text = scorebomb.ToString("00");
-		BulletNumber.fontSize = Screen.width/bbsize;
+		BulletNumber.fontSize = Screen.width/counterFontDivisor;
 		BulletNumber.text = scorebullet.ToString("00");
 		Highscore.text = "SCORE : " + score.ToString ("000000");
 		Highscore.text = "SCORE : " + score.ToString ("000000");
@@ -328,7 +328,7 @@ public class Player1Alone : Character {
 		doorok = false; 
 		countlevel = 1;
 		barDisplay = 0;
-		BonusH = false;
+		heartSpawned = false;
 		MainInfo.text = "WAITING FOR OTHER PLAYER";
 		gamestarton = false;
 		HeroDead = 0;
@@ -377,8 +377,8 @@ public class Player1Alone : Character {
 
 						// The door flag makes the exit spawn only once, the first step no "Enemy"
 						// objects remain.
-						GameObject[] goEnemy = GameObject.FindGameObjectsWithTag ("Enemy");
-						if (goEnemy.Length == 0 && door == false) {
+						GameObject[] enemies = GameObject.FindGameObjectsWithTag ("Enemy");
+						if (enemies.Length == 0 && door == false) {
 								door = true;
 								Debug.Log ("ILS SONT TOUS MORT");
 								poosey.x = UnityEngine.Random.Range (0, 11); 
@@ -392,10 +392,10 @@ public class Player1Alone : Character {
 								Instantiate (DoorEffect, poosey, Quaternion.identity); // des paillette !
 
 						}
-						// The heart spawns once, when a single enemy is left. BonusH is reset only
-						// by ADB.
-						if (goEnemy.Length == 1 && BonusH == false) {
-								BonusH = true;
+						// The heart spawns once, when a single enemy is left. heartSpawned is reset
+						// only by SetUpLevel.
+						if (enemies.Length == 1 && heartSpawned == false) {
+								heartSpawned = true;
 								poosey.x = UnityEngine.Random.Range (-3, 12);
 								poosey.y = UnityEngine.Random.Range (-1, 6);
 								clone = Instantiate (BonusHeart, poosey, Quaternion.identity) as GameObject;
@@ -439,7 +439,7 @@ public class Player1Alone : Character {
 
 									scorebomb--;
 									BombNumber.text = scorebomb.ToString("00");
-									BombNumber.fontSize = Screen.width/bbsize;
+									BombNumber.fontSize = Screen.width/counterFontDivisor;
 									clonebomb = Instantiate(BombObject, transform.position,Quaternion.identity) as GameObject;
 									bombon = false;
 
@@ -458,10 +458,10 @@ public class Player1Alone : Character {
 
 							if(scorebullet > 0){
 								
-								// lastpsxd is 1 after Right and 2 after Left. After Up or Down it
+								// facing is 1 after Right and 2 after Left. After Up or Down it
 								// is 3, so no bullet fires and none is spent, but the press is
 								// still cleared.
-								if(lastpsxd == 1){
+								if(facing == 1){
 									scorebullet--;
 									BulletNumber.text = scorebullet.ToString ("00");
 									
@@ -475,7 +475,7 @@ public class Player1Alone : Character {
 									newProjectile.rigidbody2D.AddForce(transform.right * 400);
 								}
 
-								if(lastpsxd == 2){
+								if(facing == 2){
 									scorebullet--;
 									BulletNumber.text = scorebullet.ToString ("00");
 									
@@ -504,9 +504,9 @@ public class Player1Alone : Character {
 		}
 	
 	[RPC]
-	void BulletAnimState(int location)
+	void BulletAnimState(int state)
 	{
-		this.bulletstate = location;
+		this.bulletstate = state;
 	}
 
 	
@@ -594,8 +594,8 @@ public class Player1Alone : Character {
 			if(door == false){
 				// The 0..5 range makes a bullet pickup a 1-in-6 chance, otherwise a regular
 				// pickup. Nothing respawns once the door is open.
-				int randText = UnityEngine.Random.Range(0,6);
-				if(randText == 5){
+				int roll = UnityEngine.Random.Range(0,6);
+				if(roll == 5){
 				poosey.x = UnityEngine.Random.Range(-3,12);
 				poosey.y = UnityEngine.Random.Range(-1,6);
 				clone = Instantiate(BulletObject, poosey, Quaternion.identity) as GameObject;
@@ -606,7 +606,7 @@ public class Player1Alone : Character {
 				}
 			}
 			scorebullet++;
-			BulletNumber.fontSize = Screen.width/bbsize;
+			BulletNumber.fontSize = Screen.width/counterFontDivisor;
 			BulletNumber.text = scorebullet.ToString("00");
 
 			
@@ -628,8 +628,8 @@ public class Player1Alone : Character {
 			
 			// creation event 
 			if(door == false){
-				int randText = UnityEngine.Random.Range(0,6);
-				if(randText == 5){
+				int roll = UnityEngine.Random.Range(0,6);
+				if(roll == 5){
 					poosey.x = UnityEngine.Random.Range(-3,12);
 					poosey.y = UnityEngine.Random.Range(-1,6);
 					clone = Instantiate(BulletObject, poosey, Quaternion.identity) as GameObject;
@@ -644,7 +644,7 @@ public class Player1Alone : Character {
 			Debug.Log ("MAIN OBJET REPLIQUE" + coll.gameObject.name);
 			
 			scorebomb++;
-			BombNumber.fontSize = Screen.width/bbsize;
+			BombNumber.fontSize = Screen.width/counterFontDivisor;
 			BombNumber.text = scorebomb.ToString("00"); 
 			score = score + 10;
 
@@ -670,7 +670,7 @@ public class Player1Alone : Character {
 			// once per level.
 			if(PhotonNetwork.isMasterClient && countlevel == 1 ) {
 				countlevel = 2;
-				doorsky1 = 666; // DIRE QUE LA PORTE EST OUVERTE
+				door1State = 666; // DIRE QUE LA PORTE EST OUVERTE
 				StartCoroutine(MoveToGameScene());
 				}
 
@@ -679,7 +679,7 @@ public class Player1Alone : Character {
 		[RPC]
 		void PlayerDoor2(int location)
 		{
-			this.doorsky2 = location;
+			this.door2State = location;
 			
 			
 		}
@@ -702,10 +702,10 @@ public class Player1Alone : Character {
 			// Each physics step of enemy contact adds 0.01, so about 100 steps of contact fill the
 			// bar. A heart pickup resets it to 0.
 			barDisplay = barDisplay + 0.01f;
-					// criok stays true for one second after a hurt sound, so the sound plays at
-					// most once per second.
-					if(criok == false){ 
-						StartCoroutine(YourHurtSound());
+					// hurtSoundCooldown stays true for one second after a hurt sound, so the sound
+					// plays at most once per second.
+					if(hurtSoundCooldown == false){ 
+						StartCoroutine(PlayHurtSound());
 
 
 					}
@@ -719,14 +719,14 @@ public class Player1Alone : Character {
 				}
 	}
 
-	IEnumerator YourHurtSound(){
+	IEnumerator PlayHurtSound(){
 		if (HeroDead != 2) {
 						audio.PlayOneShot (HurtSound, 1);
 		
 				}
-		this.criok = true;
+		this.hurtSoundCooldown = true;
 		yield return new WaitForSeconds(1);
-		this.criok = false;
+		this.hurtSoundCooldown = false;
 		
 		
 	}
