@@ -127,14 +127,13 @@ public class Player1 : Character
         
 		animator = GetComponent<Animator>();
 		
-		int nr  =15; //slider
 		
 		
 		{
-		Highscore.fontSize = Screen.height/nr;
+		Highscore.fontSize = Screen.height/15;
 		
 		
-		LevelNBR.fontSize = Screen.height/nr;
+		LevelNBR.fontSize = Screen.height/15;
 
 		MainInfo.fontSize = Screen.height/12; //30
 		
@@ -549,14 +548,13 @@ public class Player1 : Character
 	
 	animator = GetComponent<Animator>();
 		
-		int nr  =15; 
 		
 		
 		{
-		Highscore.fontSize = Screen.height/nr;
+		Highscore.fontSize = Screen.height/15;
 		
 		
-		LevelNBR.fontSize = Screen.height/nr;
+		LevelNBR.fontSize = Screen.height/15;
 
 		MainInfo.fontSize = Screen.height/12; //30
 		
@@ -729,8 +727,6 @@ public class Player1 : Character
 		
 			currentInputState = Character.inputState.None;
 			
-			float h = Input.GetAxis("Horizontal");
-			float z = Input.GetAxis("Vertical");
 		
 				
 		
@@ -738,7 +734,6 @@ public class Player1 : Character
 			// If several flags are set, down wins over up, then right, then left.
 			rigidbody2D.velocity = Vector2.zero;
 			
-				Vector2 movement = (Vector2)(transform.position - prevLoc)/Time.deltaTime;
 			
 	
 			if (moveLeft) {
@@ -786,7 +781,7 @@ public class Player1 : Character
 			if (facing == 1) {				
 				scorebullet--;
 				BulletNumber.text = scorebullet.ToString("00");
-				newProjectile = (GameObject) Instantiate(throwProjectile, new Vector2( transform.position.x+1, transform.position.y), Quaternion.identity) as GameObject;
+				newProjectile = Instantiate(throwProjectile, new Vector2( transform.position.x+1, transform.position.y), Quaternion.identity) as GameObject;
 				// Propulse Force OVERDOSE !
 				newProjectile.transform.tag = "BulletT";
 				// Bullets are local Instantiate, not networked. The owner fires here and sends 1
@@ -797,7 +792,7 @@ public class Player1 : Character
 			if (facing == 2) {				
 				scorebullet--;
 				BulletNumber.text = scorebullet.ToString("00");
-				newProjectile = (GameObject) Instantiate(throwProjectile, new Vector2( transform.position.x+-1, transform.position.y), Quaternion.identity) as GameObject;
+				newProjectile = Instantiate(throwProjectile, new Vector2( transform.position.x-1, transform.position.y), Quaternion.identity) as GameObject;
 				newProjectile.transform.localScale = new Vector3(-1, 1, 1);
 				// Propulse Force OVERDOSE !
 				newProjectile.transform.tag = "BulletT";
@@ -836,7 +831,7 @@ public class Player1 : Character
 			
 			if (bulletstate == 1)
 			{
-					newProjectile = (GameObject) Instantiate(throwProjectile, new Vector2( transform.position.x+1, transform.position.y), Quaternion.identity) as GameObject;
+					newProjectile = Instantiate(throwProjectile, new Vector2( transform.position.x+1, transform.position.y), Quaternion.identity) as GameObject;
 				// Propulse Force OVERDOSE !
 				newProjectile.transform.tag = "BulletT";
 				newProjectile.rigidbody2D.AddForce(transform.right * 400);
@@ -848,7 +843,7 @@ public class Player1 : Character
 			
 			if (bulletstate == 2)
 			{
-					newProjectile = (GameObject) Instantiate(throwProjectile, new Vector2( transform.position.x-1, transform.position.y), Quaternion.identity) as GameObject;
+					newProjectile = Instantiate(throwProjectile, new Vector2( transform.position.x-1, transform.position.y), Quaternion.identity) as GameObject;
 				newProjectile.transform.localScale = new Vector3(-1, 1, 1);
 				// Propulse Force OVERDOSE !
 				

@@ -109,9 +109,8 @@ public class Player1Alone : Character {
 		base.Start ();
 
 		animator = GetComponent<Animator>();
-		int bbi = 15;
-		Highscore.fontSize = Screen.height/bbi;
-		LevelNBR.fontSize = Screen.height/bbi;
+		Highscore.fontSize = Screen.height/15;
+		LevelNBR.fontSize = Screen.height/15;
 		MainInfo.fontSize = Screen.height/12;
 		// Integer math on a 1920x1080 screen gives pos (640, 900) and size (640, 77). The bar is
 		// centered near the bottom, since GUI y grows downward.
@@ -295,9 +294,8 @@ public class Player1Alone : Character {
 		Highscore.text = "SCORE : " + score.ToString ("000000");
 		Highscore.text = "SCORE : " + score.ToString ("000000");
 		animator = GetComponent<Animator>();
-		int bbi = 15;
-		Highscore.fontSize = Screen.height/bbi;
-		LevelNBR.fontSize = Screen.height/bbi;
+		Highscore.fontSize = Screen.height/15;
+		LevelNBR.fontSize = Screen.height/15;
 		MainInfo.fontSize = Screen.height/12;
 		pos = new Vector2 (Screen.width/2 - Screen.width / 3 / 2, Screen.height - Screen.height/6);
 		size = new Vector2 (Screen.width/3, Screen.height / 14);
@@ -345,13 +343,13 @@ public class Player1Alone : Character {
 			poosey.y = UnityEngine.Random.Range(-1,6);
 			// PhotonNetwork.Instantiate takes a prefab name, so a prefab with that name must be
 			// loadable by PUN.
-			clone = PhotonNetwork.Instantiate(spawnObject.name, poosey, Quaternion.identity, 0) as GameObject;
+			clone = PhotonNetwork.Instantiate(spawnObject.name, poosey, Quaternion.identity, 0);
 		}
 
 		for(int i=0; i < 2; i++){
 			poosey.x = UnityEngine.Random.Range(-3,12);
 			poosey.y = UnityEngine.Random.Range(-1,6);
-			clone = PhotonNetwork.Instantiate(BonusObject.name, poosey, Quaternion.identity, 0) as GameObject;
+			clone = PhotonNetwork.Instantiate(BonusObject.name, poosey, Quaternion.identity, 0);
 		}
 
 
@@ -404,15 +402,12 @@ public class Player1Alone : Character {
 
 						base.currentInputState = inputState.None;
 				
-						float scaleX = Input.GetAxis ("Horizontal");
-						float scaleY = Input.GetAxis ("Vertical");
 						
 						// Velocity is cleared and then set by the flags in order, so a later flag
 						// wins. If several are held, Down overrides Up, Right and Left. Diagonals
 						// never happen.
 						rigidbody2D.velocity = Vector2.zero;
 
-						Vector2 theSpeed = (Vector2)(transform.position - prevLoc) / Time.deltaTime;
 
 						if (moveLeft) {
 
