@@ -75,7 +75,7 @@ public class Player1 : Character
 	public static int score = 0;
 	public static int countlevel = 0;
 	public static string realevel;
-	public Vector3 poosey = new Vector3(0,0,0);
+	public Vector3 poosey = Vector3.zero;
 	public GameObject clone; // For Object Mob Creation
 	public GameObject clonebomb; // For BOMBKEUH
 	public float lastposyok;
